@@ -31,6 +31,7 @@ public class MainMenu : MonoBehaviour
         {
             PlayerPrefs.SetString("Sound", "ON");
         }
+        AudioListener.volume = PlayerPrefs.GetString("Sound") == "ON" ? 1 : 0;
 
         
 

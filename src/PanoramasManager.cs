@@ -320,6 +320,7 @@ public class PanoramasManager : MonoBehaviour {
         MetamorfosisInfo.SetActive(false);
         WhiteTowerInfo.SetActive(false);
         WhiteTowerInsideInfo.SetActive(false);
+        nadirFinal.SetActive(false);
     }
 
 }

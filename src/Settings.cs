@@ -96,12 +96,14 @@ public class Settings : MonoBehaviour
 		if(PlayerPrefs.GetString("Sound") == "ON")
 		{
 			PlayerPrefs.SetString("Sound","OFF");
+			AudioListener.volume = 0;
 			soundSlider.GetComponent<Slider>().value = 1;
 			Debug.Log("SOUND OFF");
 		}
 		else
 		{
 			PlayerPrefs.SetString("Sound","ON");
+			AudioListener.volume = 1;
 			soundSlider.GetComponent<Slider>().value = 0;
 			Debug.Log("SOUND ON");
 		}

@@ -201,6 +201,11 @@ namespace UnityEngine
         public static Material skybox;
     }
 
+    public static class AudioListener
+    {
+        public static float volume = 1;
+    }
+
     public static class PlayerPrefs
     {
         static readonly Dictionary<string, object> prefs = new Dictionary<string, object>();
