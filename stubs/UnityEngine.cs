@@ -16,7 +16,10 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => (object)o != null;
 
-        public static T FindObjectOfType<T>() => Engine.objects.SelectMany(o => o.components).OfType<T>().FirstOrDefault();
+        public static T FindObjectOfType<T>() => FindObjectsOfType<T>().FirstOrDefault();
+
+        // Components of active objects only, as in Unity.
+        public static T[] FindObjectsOfType<T>() => Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components).OfType<T>().ToArray();
     }
 
     public class GameObject : Object
@@ -50,6 +53,8 @@ namespace UnityEngine
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
+
+        public static GameObject Find(string name) => Engine.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
 
         public static GameObject FindGameObjectWithTag(string tag) => Engine.objects.FirstOrDefault(o => o.tag == tag && o.activeInHierarchy);
     }
