@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Drag-to-look: while one finger is down, head tracking is paused and the view follows the drag;
-/// lifting the finger recenters and resumes tracking.
+/// lifting the finger, or the system cancelling the touch, recenters and resumes tracking.
 /// </summary>
 public class handRotate : MonoBehaviour
 {
@@ -70,7 +70,7 @@ public class handRotate : MonoBehaviour
 
 
             }
-            if (Input.GetTouch(0).phase == TouchPhase.Ended)
+            if (Input.GetTouch(0).phase == TouchPhase.Ended || Input.GetTouch(0).phase == TouchPhase.Canceled)
             {
                 Cardboard.sdk.Recenter();
                 head.trackRotation = true;
