@@ -169,7 +169,7 @@ public class JobTests
         Assert.Equal(Heptapyrgion, RenderSettings.skybox.name);
         Assert.True(Find<Cardboard>().VRModeEnabled);
         Assert.False(Label().enabled);
-        Assert.Equal(1920 / 90, Reticle());
+        Assert.Equal(Screen.width / 90, Reticle());
     }
 
     [Fact]
